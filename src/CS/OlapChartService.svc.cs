@@ -18,7 +18,7 @@ namespace sample
         JavaScriptSerializer serializer = new JavaScriptSerializer();
         
 
-        OlapChart htmlHelper = new OlapChart();
+        OlapChart olapChart = new OlapChart();
         
         //You could also pass the connection errors, please find more help in the following url     
         //http://msdn.microsoft.com/en-us/library/ms141288(v=sql.110).aspx
@@ -35,7 +35,7 @@ namespace sample
             Dictionary<string, string> customChartObject = new Dictionary<string, string>();
             customChartObject.Add("type", "Column");
 
-            chartResult = htmlHelper.GetJsonData(action,DataManager); // Getting the result in JSON format
+            chartResult = olapChart.GetJsonData(action,DataManager); // Getting the result in JSON format
             chartResult.Add("CustomObject", serializer.Serialize(customChartObject)); // We can pass the custom object to the result to process while drilling
             
             return chartResult;
@@ -47,7 +47,7 @@ namespace sample
             DataManager.SetCurrentReport(Utils.DeserializeOlapReport(olapReport));
             //Here we can get the custom object from the client side as a serialized string paramter and deserialize the string into object
             object customData = serializer.Deserialize<object>(customObject.ToString());
-            return htmlHelper.GetJsonData(action, DataManager,drilledSeries); // Getting the result in JSON format
+            return olapChart.GetJsonData(action, DataManager,drilledSeries); // Getting the result in JSON format
         }
        
 
