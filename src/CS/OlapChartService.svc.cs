@@ -83,7 +83,7 @@ namespace sample
             olapReport.CategoricalElements.Add(measure);
             return olapReport;
         }
-        OlapReport CreateOlapReport1()
+        OlapReport CreateInternetSalesReport()
         {
             OlapReport olapReport = new OlapReport();
             //Set CurrentCubeName before updating other elements
