@@ -46,7 +46,7 @@ namespace sample
             //Here we are getting the OlapReport from the option "OlapReport" and deserialize OlapReport and set to the DataManager for querying the cube.
             DataManager.SetCurrentReport(Utils.DeserializeOlapReport(olapReport));
             //Here we can get the custom object from the client side as a serialized string paramter and deserialize the string into object
-            object customData = serializer.Deserialize<object>(customObject.ToString());
+            object customData = serializer.Deserialize<object>(customObject);
             return olapChart.GetJsonData(action, DataManager,drilledSeries); // Getting the result in JSON format
         }
        
@@ -95,10 +95,7 @@ namespace sample
             //Create MeasureElements
             MeasureElements item = new MeasureElements();
             MeasureElementCollection measureElements = item.Elements;
-            MeasureElement measure;
-
-            measure = new MeasureElement { Name = "Internet Sales Amount" };
-            measureElements.Add(measure);
+            measureElements.Add(new MeasureElement { Name = "Internet Sales Amount" });
 
             olapReport.CategoricalElements.Add(item);
             //Create Date FiscalLevel Add it to series
