@@ -12,7 +12,7 @@ using System.Web;
 
 namespace sample
 {
-  [AspNetCompatibilityRequirementsAttribute(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
+  [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
   public class OlapChartService : IOlapChartService
     {
         JavaScriptSerializer serializer = new JavaScriptSerializer();
